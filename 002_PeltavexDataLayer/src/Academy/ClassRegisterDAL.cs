@@ -1,0 +1,9 @@
+namespace Peltavex.DataLayer.Academy
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class ClassRegisterDAL
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Peltavex.DataLayer.Person
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    internal class PersonPhoneRepository
+    {
+    }
+}

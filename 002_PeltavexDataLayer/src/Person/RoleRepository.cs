@@ -1,0 +1,11 @@
+namespace Peltavex.DataLayer.Person
+{
+    using System.Data.Entity;
+
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class RoleRepository
+    {
+    }
+}

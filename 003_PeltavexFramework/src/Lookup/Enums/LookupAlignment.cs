@@ -1,0 +1,12 @@
+namespace Peltavex.Framework.Lookup.Enums
+{
+    /// <summary>
+    /// Alignment options for lookup columns.
+    /// </summary>
+    public enum LookupAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}
