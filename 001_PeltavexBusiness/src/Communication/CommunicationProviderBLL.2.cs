@@ -7,34 +7,8 @@ namespace Peltavex.Business.Communication
     /// <summary>
     /// Business wrapper for communication providers; the isNew flag chooses insert or update.
     /// </summary>
-    public class CommunicationProviderBLL
+    public partial class CommunicationProviderBLL
     {
-
-        private readonly CommunicationProviderDAL dal;
-
-        public CommunicationProviderBLL()
-        {
-            dal = new CommunicationProviderDAL();
-        }
-
-        public void Save(
-            CommunicationProviderInfo info,
-            bool isNew,
-            string connectionString)
-        {
-            if (isNew)
-            {
-                dal.InsertCommunicationProvider(
-                    info,
-                    connectionString);
-
-                return;
-            }
-
-            dal.UpdateCommunicationProvider(
-                info,
-                connectionString);
-        }
 
         public void Delete(int id, string connectionString)
         {
@@ -52,11 +26,6 @@ namespace Peltavex.Business.Communication
         /// GetProviders and GetCommunicationProviders run the same query.
         /// </summary>
         public DataTable GetProviders(string connectionString)
-        {
-            return dal.GetCommunicationProviders(connectionString);
-        }
-
-        public DataTable GetCommunicationProviders(string connectionString)
         {
             return dal.GetCommunicationProviders(connectionString);
         }

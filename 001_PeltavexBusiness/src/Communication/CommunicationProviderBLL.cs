@@ -7,7 +7,7 @@ namespace Peltavex.Business.Communication
     /// <summary>
     /// Thin wrapper over CommunicationProviderDAL.
     /// </summary>
-    public class CommunicationProviderBLL
+    public partial class CommunicationProviderBLL
     {
         private readonly CommunicationProviderDAL dal;
 

@@ -112,11 +112,11 @@ namespace Peltavex.Business.Communication
                 Token = GetSetting(settings, "Token"),
                 ApiMode = apiMode,
 
-                BaseUrl = apiMode == HiroSmsApiMode.RestApi
+                BaseUrl = apiMode == HiroSmsApiMode.Rest
                     ? endpointUrl
                     : "http://203.0.113.76/api/v1/rest",
 
-                UrlApiBaseAddress = apiMode == HiroSmsApiMode.UrlApi
+                UrlApiBaseAddress = apiMode == HiroSmsApiMode.Url
                     ? endpointUrl
                     : "http://my.hiro-sms.com/wbs/url/send.php",
 
@@ -204,10 +204,10 @@ namespace Peltavex.Business.Communication
         {
             if (string.Equals(value, "Url", StringComparison.OrdinalIgnoreCase))
             {
-                return HiroSmsApiMode.UrlApi;
+                return HiroSmsApiMode.Url;
             }
 
-            return HiroSmsApiMode.RestApi;
+            return HiroSmsApiMode.Rest;
         }
         /// <summary>
         /// A URL containing "send.php" in any case means the URL API. Everything else, including an
@@ -216,12 +216,12 @@ namespace Peltavex.Business.Communication
         private HiroSmsApiMode GetHiroApiModeByUrl(string baseUrl)
         {
             if (string.IsNullOrWhiteSpace(baseUrl))
-                return HiroSmsApiMode.RestApi;
+                return HiroSmsApiMode.Rest;
 
             if (baseUrl.Trim().IndexOf("send.php", StringComparison.OrdinalIgnoreCase) >= 0)
-                return HiroSmsApiMode.UrlApi;
+                return HiroSmsApiMode.Url;
 
-            return HiroSmsApiMode.RestApi;
+            return HiroSmsApiMode.Rest;
         }
     }
 }

@@ -7,34 +7,8 @@ namespace Peltavex.Business.Communication
     /// <summary>
     /// Business wrapper for per-provider key/value settings.
     /// </summary>
-    public class CommunicationProviderSettingBLL
+    public partial class CommunicationProviderSettingBLL
     {
-
-        private readonly CommunicationProviderSettingDAL dal;
-
-        public CommunicationProviderSettingBLL()
-        {
-            dal = new CommunicationProviderSettingDAL();
-        }
-
-        public void Save(
-            CommunicationProviderSettingInfo info,
-            bool isNew,
-            string connectionString)
-        {
-            if (isNew)
-            {
-                dal.InsertCommunicationProviderSetting(
-                    info,
-                    connectionString);
-
-                return;
-            }
-
-            dal.UpdateCommunicationProviderSetting(
-                info,
-                connectionString);
-        }
 
         /// <summary>
         /// A setting is found by the provider id together with the setting key, not by a row id.
@@ -59,30 +33,6 @@ namespace Peltavex.Business.Communication
             string connectionString)
         {
             return dal.GetCommunicationProviderSetting(
-                idCommunicationProvider,
-                settingKey,
-                connectionString);
-        }
-
-        public DataTable GetSettingsByProvider(
-            int idCommunicationProvider,
-            string connectionString)
-        {
-            return dal.GetCommunicationProviderSettings(
-                idCommunicationProvider,
-                connectionString);
-        }
-
-        /// <summary>
-        /// Callers must treat a null or blank result as a missing setting; the Kavenegar credit
-        /// check throws in that case.
-        /// </summary>
-        public string GetSettingValue(
-            int idCommunicationProvider,
-            string settingKey,
-            string connectionString)
-        {
-            return dal.GetSettingValue(
                 idCommunicationProvider,
                 settingKey,
                 connectionString);

@@ -9,7 +9,7 @@ namespace Peltavex.Business.Communication
     /// Thin wrapper over CommunicationProviderSettingDAL, plus a lookup dictionary built from the
     /// settings.
     /// </summary>
-    public class CommunicationProviderSettingBLL
+    public partial class CommunicationProviderSettingBLL
     {
         private readonly CommunicationProviderSettingDAL dal;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 namespace Peltavex.Business.Person
 {
     using Peltavex.DataLayer.Person;
+    using Peltavex.ViewModels.Person;
 
     /// <summary>
     /// Phone operations for a person, keeping at most one primary phone when a phone is saved as

@@ -148,7 +148,7 @@ namespace Peltavex.DataLayer.Person
                     string gender = dr["cmbGender"].ToString();
 
                     // Gender values other than "1", "2" and "3", including NULL, which ToString
-                    // turns into an empty string, become GenderType.None.
+                    // turns into an empty string, become GenderType.Unknown.
                     switch (dr["cmbGender"].ToString())
                     {
                         case "1":
@@ -160,11 +160,11 @@ namespace Peltavex.DataLayer.Person
                             break;
 
                         case "3":
-                            info.Gender = GenderType.Company;
+                            info.Gender = GenderType.Other;
                             break;
 
                         default:
-                            info.Gender = GenderType.None;
+                            info.Gender = GenderType.Unknown;
                             break;
                     }
                     // The category ids stay null when the column is NULL, so "no category" is kept

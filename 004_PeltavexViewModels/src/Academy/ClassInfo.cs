@@ -14,7 +14,7 @@ namespace Peltavex.ViewModels.Academy
 
         public string ClassCode { get; set; }
         public string ClassName { get; set; }
-        public int IdTeacher { get; set; }
+        public int? IdTeacher { get; set; }
         public string TeacherName { get; set; }
 
         public int Capacity { get; set; }

@@ -19,7 +19,7 @@ namespace Peltavex.Business.Academy.Settings
                 {
                     Caption = "روش شماره گذاری ثبت نام",
                     Category = "ثبت نام",
-                    EditorType = SettingEditorType.ComboBox,
+                    EditorType = SettingEditorType.Combo,
                     DefaultValue = "YearSequence"
                 }
                 .AddItem("Manual", "دستی")
@@ -29,14 +29,14 @@ namespace Peltavex.Business.Academy.Settings
                 {
                     Caption = "تولید خودکار شماره ثبت نام",
                     Category = "ثبت نام",
-                    EditorType = SettingEditorType.CheckBox,
+                    EditorType = SettingEditorType.Check,
                     DefaultValue = "True"
                 },
                   new SettingDefinition("Financial.Tax.Enabled")
     {
         Caption = "مالیات بر ارزش افزوده محاسبه شود",
         Category = "مالی",
-        EditorType = SettingEditorType.CheckBox,
+        EditorType = SettingEditorType.Check,
         DefaultValue = "False"
     },
 
@@ -44,7 +44,7 @@ namespace Peltavex.Business.Academy.Settings
     {
         Caption = "درصد مالیات",
         Category = "مالی",
-        EditorType = SettingEditorType.Decimal,
+        EditorType = SettingEditorType.Number,
         DefaultValue = "10"
     },
 

@@ -1,0 +1,9 @@
+namespace Peltavex.Framework.Lookup.Core
+{
+    /// <summary>
+    /// The analysis of a search that an ILookupProcessor receives.
+    /// </summary>
+    public class LookupSearchAnalysis
+    {
+    }
+}
