@@ -169,12 +169,13 @@ namespace System.Data.SqlClient
                 command.CommandTimeout = CommandTimeout;
 
                 // SQLite matches parameter names by case; SQL Server does not, so each name is bound as
-                // the statement spells it.
+                // the statement spells it. A parameter whose Value is null counts as not supplied, as
+                // in SQL Server, and SQLite refuses the statement.
                 foreach (string name in statement.ParameterNames)
                 {
                     int index = parameters.IndexOf(name);
 
-                    if (index >= 0)
+                    if (index >= 0 && parameters[index].Value != null)
                     {
                         command.Parameters.AddWithValue(name, parameters[index].StoredValue());
                     }
