@@ -252,6 +252,32 @@ CREATE TABLE Com_CommunicationProvider (
     UpdatedBy NVARCHAR(50) NULL
 );
 
+CREATE TABLE Com_CommunicationProviderEndpoint (
+    IdCommunicationProviderEndpoint INT IDENTITY(1,1) PRIMARY KEY,
+    IdCommunicationProvider INT NOT NULL,
+    EndpointTitle NVARCHAR(150) NOT NULL,
+    BaseUrl NVARCHAR(500) NOT NULL,
+    Priority SMALLINT NOT NULL DEFAULT 1,
+    IsDefault BIT NOT NULL DEFAULT 0,
+    IsActive BIT NOT NULL DEFAULT 1,
+    Description NVARCHAR(500) NULL,
+    CreatedAt DATETIME NOT NULL DEFAULT (GETDATE()),
+    CreatedBy NVARCHAR(50) NULL,
+    UpdatedAt DATETIME NULL,
+    UpdatedBy NVARCHAR(50) NULL
+);
+
+CREATE TABLE Com_CommunicationProviderSetting (
+    IdCommunicationProviderSetting BIGINT IDENTITY(1,1) PRIMARY KEY,
+    IdCommunicationProvider INT NOT NULL,
+    SettingKey NVARCHAR(100) NOT NULL,
+    SettingValue NVARCHAR(MAX) NULL,
+    IsSecret BIT NOT NULL DEFAULT 0,
+    Description NVARCHAR(500) NULL,
+    CreatedAt DATETIME NOT NULL DEFAULT (GETDATE()),
+    UpdatedAt DATETIME NULL
+);
+
 CREATE TABLE Com_CommunicationQueue (
     IdCommunicationQueue BIGINT IDENTITY(1,1) PRIMARY KEY,
     CorrelationId UNIQUEIDENTIFIER NULL,
@@ -303,6 +329,22 @@ CREATE TABLE Com_CommunicationRuleRecipient (
     CreateUser NVARCHAR(50) NULL,
     EditDate DATETIME NULL,
     EditUser NVARCHAR(50) NULL
+);
+
+CREATE TABLE Com_CommunicationSender (
+    IdCommunicationSender INT IDENTITY(1,1) PRIMARY KEY,
+    IdCommunicationProvider INT NOT NULL,
+    ChannelKey NVARCHAR(30) NULL,
+    SenderNumber NVARCHAR(30) NOT NULL,
+    SenderTitle NVARCHAR(150) NULL,
+    UsageType NVARCHAR(50) NULL,
+    IsDefault BIT NOT NULL DEFAULT 0,
+    IsActive BIT NOT NULL DEFAULT 1,
+    Description NVARCHAR(500) NULL,
+    CreatedAt DATETIME NOT NULL DEFAULT (GETDATE()),
+    CreatedBy NVARCHAR(50) NULL,
+    UpdatedAt DATETIME NULL,
+    UpdatedBy NVARCHAR(50) NULL
 );
 
 CREATE TABLE Com_CommunicationTemplate (

@@ -235,7 +235,7 @@ namespace System.Data.SqlClient
 
             if (statement.Count > 2 && statement[0].Is("CREATE") && statement[1].Is("TABLE"))
             {
-                statement = RewriteIdentity(statement, triggers);
+                statement = RewriteCreateTable(statement, triggers);
             }
 
             steps.Add(MakeStatement(RewriteExpressions(statement)));
@@ -401,20 +401,26 @@ namespace System.Data.SqlClient
 
             items.RemoveAt(targetIndex);
 
-            if (items.Count > 0 && items[0].Prefix.Count > 0)
+            // Inner joins become plain FROM items whose conditions join the WHERE clause.
+            foreach (FromItem item in items)
             {
-                if (items[0].Prefix.Any(t => t.IsAny("LEFT", "RIGHT", "FULL")))
+                if (item.Prefix.Any(t => t.IsAny("LEFT", "RIGHT", "FULL")))
                 {
-                    return s;
+                    if (item == items[0])
+                    {
+                        return s;
+                    }
+
+                    continue;
                 }
 
-                if (items[0].On != null)
+                if (item.On != null)
                 {
-                    conditions.Add(items[0].On);
+                    conditions.Add(item.On);
                 }
 
-                items[0].Prefix.Clear();
-                items[0].On = null;
+                item.Prefix.Clear();
+                item.On = null;
             }
 
             if (where >= 0)
@@ -571,9 +577,10 @@ namespace System.Data.SqlClient
 
         /// <summary>
         /// A column declared IDENTITY(1,1) keeps its declared type and takes the row's rowid after the
-        /// insert, through a trigger, so that last_insert_rowid() answers SCOPE_IDENTITY().
+        /// insert, through a trigger, so that last_insert_rowid() answers SCOPE_IDENTITY(). Character
+        /// columns compare without regard to case, as under SQL Server's default collation.
         /// </summary>
-        private static List<Token> RewriteIdentity(List<Token> s, List<StatementStep> triggers)
+        private static List<Token> RewriteCreateTable(List<Token> s, List<StatementStep> triggers)
         {
             int open = s.FindIndex(t => t.IsSymbol("("));
 
@@ -617,6 +624,14 @@ namespace System.Data.SqlClient
                                   " SET " + column.Value + " = NEW.rowid WHERE rowid = NEW.rowid; END",
                             ParameterNames = new List<string>()
                         });
+                    }
+
+                    if (definition.Count > 1 &&
+                        definition[1].IsAny("NVARCHAR", "VARCHAR", "NCHAR", "CHAR", "NTEXT", "TEXT") &&
+                        !definition.Any(t => t.Is("COLLATE")))
+                    {
+                        int typeEnd = definition.Count > 2 && definition[2].IsSymbol("(") ? MatchClose(definition, 2) : 1;
+                        definition.InsertRange(typeEnd + 1, Tokenize("COLLATE NOCASE"));
                     }
 
                     result.AddRange(definition);

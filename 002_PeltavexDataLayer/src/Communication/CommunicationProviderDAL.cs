@@ -425,5 +425,78 @@ namespace Peltavex.DataLayer.Communication
                 }
             }
         }
+
+        /// <summary>
+        /// Deletes the provider row only; its settings, endpoints and senders stay.
+        /// </summary>
+        public void DeleteCommunicationProvider(int id, string connectionString)
+        {
+            using (SqlConnection con =
+                new SqlConnection(connectionString))
+            {
+                con.Open();
+
+                string query = @"
+                DELETE FROM Com_CommunicationProvider
+                WHERE IdCommunicationProvider = @IdCommunicationProvider";
+
+                using (SqlCommand cmd =
+                    new SqlCommand(query, con))
+                {
+                    cmd.Parameters.AddWithValue(
+                        "@IdCommunicationProvider",
+                        id);
+
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lists the providers of one channel, active or not, sorted by title, with the columns of
+        /// GetCommunicationProviders.
+        /// </summary>
+        public DataTable GetProvidersByChannelKey(
+            string channelKey,
+            string connectionString)
+        {
+            using (SqlConnection con =
+                new SqlConnection(connectionString))
+            {
+                con.Open();
+
+                string query = @"
+                SELECT
+                    IdCommunicationProvider,
+                    ProviderKey,
+                    ProviderTitle,
+                    ChannelKey,
+                    MessagesPerMinute,
+                    IsActive
+                FROM
+                    Com_CommunicationProvider
+                WHERE
+                    ChannelKey = @ChannelKey
+                ORDER BY
+                    ProviderTitle";
+
+                using (SqlCommand cmd =
+                    new SqlCommand(query, con))
+                using (SqlDataAdapter da =
+                    new SqlDataAdapter(cmd))
+                {
+                    cmd.Parameters.AddWithValue(
+                        "@ChannelKey",
+                        SqlParameterHelper.GetValue(channelKey));
+
+                    DataTable dt =
+                        new DataTable();
+
+                    da.Fill(dt);
+
+                    return dt;
+                }
+            }
+        }
     }
 }

@@ -566,5 +566,47 @@ namespace Peltavex.DataLayer.Communication
                 cmd.ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// Switches the rules of the event with this EventKey whose template has this TemplateKey.
+        /// Unknown keys change no rows and throw nothing.
+        /// </summary>
+        public void SetRuleActiveByEventAndTemplateKey(
+    string eventKey,
+    string templateKey,
+    bool isActive,
+    string connectionString)
+        {
+            using (SqlConnection conn =
+                new SqlConnection(connectionString))
+            using (SqlCommand cmd =
+                new SqlCommand(@"
+            UPDATE R
+            SET R.IsActive = @IsActive
+            FROM dbo.Com_CommunicationRule R
+            INNER JOIN dbo.Com_CommunicationEvent E
+                ON E.IdCommunicationEvent = R.IdCommunicationEvent
+            INNER JOIN dbo.Com_CommunicationTemplate T
+                ON T.IdCommunicationTemplate = R.IdCommunicationTemplate
+            WHERE E.EventKey = @EventKey
+              AND T.TemplateKey = @TemplateKey;",
+                    conn))
+            {
+                cmd.Parameters
+                    .Add("@IsActive", SqlDbType.Bit)
+                    .Value = isActive;
+
+                cmd.Parameters
+                    .Add("@EventKey", SqlDbType.NVarChar, 150)
+                    .Value = eventKey;
+
+                cmd.Parameters
+                    .Add("@TemplateKey", SqlDbType.NVarChar, 150)
+                    .Value = templateKey;
+
+                conn.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
     }
 }
