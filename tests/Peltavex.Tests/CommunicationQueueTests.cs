@@ -54,5 +54,38 @@ namespace Peltavex.Tests
                 Assert.Equal(first.CorrelationId, bll.GetRecentItems(10, db.ConnectionString).Single(x => x.Priority == 50).CorrelationId);
             }
         }
+
+        [Fact]
+        public void FailedAndStuckItemsGoBackToPendingAndUnsentOnesAreDeleted()
+        {
+            using (var db = new TestDatabase())
+            {
+                var bll = new CommunicationQueueBLL();
+                for (int i = 1; i <= 4; i++)
+                {
+                    bll.Enqueue(Item(i, "0912000000" + i), db.ConnectionString);
+                }
+
+                var claimed = bll.GetPending(3, db.ConnectionString).OrderBy(x => x.Priority).ToList();
+                bll.MarkSent(claimed[0].IdCommunicationQueue, db.ConnectionString);
+                bll.MarkFailed(claimed[1].IdCommunicationQueue, "خطا", db.ConnectionString);
+
+                db.Execute(
+                    "UPDATE Com_CommunicationQueue SET ProcessingAt = @At WHERE IdCommunicationQueue = @Id",
+                    ("@At", DateTime.Now.AddMinutes(-10)),
+                    ("@Id", claimed[2].IdCommunicationQueue));
+                Assert.Equal(1, bll.ReleaseStuckItems(5, db.ConnectionString));
+                Assert.Equal(0, bll.ReleaseStuckItems(5, db.ConnectionString));
+                bll.Requeue(claimed[1].IdCommunicationQueue, null, db.ConnectionString);
+                Assert.Equal(3, bll.GetQueueSummary(db.ConnectionString).PendingCount);
+                Assert.Equal(0, bll.RequeueAllFailed(DateTime.Now, db.ConnectionString));
+
+                Assert.Equal(4, bll.GetQueueItems(10, db.ConnectionString).Count);
+                Assert.False(bll.Delete(claimed[0].IdCommunicationQueue, db.ConnectionString));
+                Assert.True(bll.Delete(claimed[1].IdCommunicationQueue, db.ConnectionString));
+                Assert.Equal(2, bll.DeleteAllUnsent(db.ConnectionString));
+                Assert.Equal(1, Assert.Single(bll.GetRecentItems(10, db.ConnectionString)).Status);
+            }
+        }
     }
 }

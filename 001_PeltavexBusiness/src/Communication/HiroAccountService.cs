@@ -44,10 +44,12 @@ namespace Peltavex.Business.Communication
             HiroSmsCreditService creditService =
                 new HiroSmsCreditService();
 
+            // The panel address, where one is stored, is the credit service's URL.
             decimal? remainCredit =
                 await creditService.GetCreditAsync(
                     username,
-                    password);
+                    password,
+                    smsBaseInfo.AddressPanel);
 
             // A null reply throws, so the caller never confuses a missing answer with zero credit.
             if (!remainCredit.HasValue)

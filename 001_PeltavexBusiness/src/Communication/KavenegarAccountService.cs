@@ -87,12 +87,19 @@ namespace Peltavex.Business.Communication
                     "API Key کاوه نگار مشخص نشده است.");
             }
 
+            // The provider's default endpoint, as used for sending; without one the public API root.
+            var endpoint =
+                new CommunicationProviderEndpointBLL().GetDefault(
+                    idCommunicationProvider,
+                    connectionString);
+
             // A new provider is built for each call with the trimmed key.
             KavenegarProvider provider =
                 new KavenegarProvider(
                     new KavenegarProviderOptions
                     {
-                        ApiKey = apiKey.Trim()
+                        ApiKey = apiKey.Trim(),
+                        BaseUrl = endpoint == null ? null : endpoint.BaseUrl
                     });
 
             KavenegarProvider.KavenegarAccountInfo accountInfo =

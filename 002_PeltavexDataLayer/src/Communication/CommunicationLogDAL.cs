@@ -339,7 +339,7 @@ namespace Peltavex.DataLayer.Communication
                     L.ResultMessage,
                     L.CreateDate,
                     Q.RecipientName,
-                    Q.RecipientMobile
+                    Q.RecipientAddress AS RecipientMobile
                 FROM
                     Com_CommunicationLog L
                     INNER JOIN Com_CommunicationQueue Q

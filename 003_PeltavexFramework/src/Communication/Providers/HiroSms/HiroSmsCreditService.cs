@@ -11,7 +11,7 @@ namespace Peltavex.Framework.Communication.Providers.HiroSms
     {
         private const string CreditUrl = "http://87.248.137.75:80/webservice/send.php";
 
-        public async Task<decimal?> GetCreditAsync(string userName, string password)
+        public async Task<decimal?> GetCreditAsync(string userName, string password, string creditUrl = null)
         {
             if (string.IsNullOrWhiteSpace(userName))
                 return null;
@@ -28,7 +28,7 @@ namespace Peltavex.Framework.Communication.Providers.HiroSms
 
                 var responseText = await Task.Run(() =>
                 {
-                    return client.UploadString(CreditUrl, "POST", requestXml);
+                    return client.UploadString(string.IsNullOrWhiteSpace(creditUrl) ? CreditUrl : creditUrl.Trim(), "POST", requestXml);
                 });
 
                 return ParseCredit(responseText);
