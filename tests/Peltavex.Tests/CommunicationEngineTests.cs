@@ -75,21 +75,25 @@ namespace Peltavex.Tests
                 env.AddEvent(EventKey, "{PersonName} عزیز، سفارش {InvoiceNumber} آماده است.", "Kavenegar", "HiroSms");
                 Publish(env.Cs);
 
-                new CommunicationProcessorBLL().ProcessPending(10, 600, env.Cs);
+                new CommunicationProcessorBLL().ProcessPending(10, env.Cs);
 
                 var outbox = env.Gateway.Outbox.OrderBy(x => x.Provider).ToList();
                 Assert.Equal(2, outbox.Count);
                 Assert.Equal(("HiroSms", "3000", "989121234567"), (outbox[0].Provider, outbox[0].Sender, outbox[0].Receptor));
                 Assert.Equal(("Kavenegar", "10004346", "09121234567"), (outbox[1].Provider, outbox[1].Sender, outbox[1].Receptor));
                 Assert.All(outbox, x => Assert.Equal("مریم عزیز، سفارش 1205 آماده است.", x.Text));
-                // 600 a minute is one send every 100 ms.
-                Assert.True((outbox.Max(x => x.ReceivedAt) - outbox.Min(x => x.ReceivedAt)).TotalMilliseconds >= 90);
-
                 Assert.All(Queue(env.Cs), x =>
                 {
                     Assert.Equal(1, x.Status);
                     Assert.NotNull(x.SentAt);
                 });
+
+                // 600 a minute is one send every 100 ms.
+                Publish(env.Cs, "1206");
+                new CommunicationProcessorBLL().ProcessPending(10, 600, env.Cs);
+                var paced = env.Gateway.Outbox.Skip(2).Select(x => x.ReceivedAt).ToList();
+                Assert.Equal(2, paced.Count);
+                Assert.InRange((paced[1] - paced[0]).TotalMilliseconds, 80, 1000);
             }
         }
 

@@ -35,7 +35,7 @@ namespace Peltavex.Business.Communication
             // "N0" formats with thousands separators and no decimals in the current culture, e.g.
             // 1234567.8 becomes "1,234,568".
             request.Data["WalletBalance"] = walletBalance.ToString("N0");
-            request.Data["BonusAmount"] = bonusAmount.ToString("N0");
+            request.Data["RewardAmount"] = bonusAmount.ToString("N0");
 
             return CommunicationEngine.Publish(runtime, request);
         }

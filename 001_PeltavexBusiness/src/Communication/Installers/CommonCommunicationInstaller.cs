@@ -180,7 +180,7 @@ namespace Peltavex.Business.Communication.Installers
             var eventId = eventDal.GetEventIdByKey("CustomerClub.BonusCreated", connectionString);
             var templateKey = "CustomerClubBonusCreatedSms";
             var bodyBase = "{PersonName} گرامی" + System.Environment.NewLine +
-                           "مبلغ {BonusAmount} به اعتبار باشگاه مشتریان شما اضافه شد." + System.Environment.NewLine +
+                           "مبلغ {RewardAmount} به اعتبار باشگاه مشتریان شما اضافه شد." + System.Environment.NewLine +
                            "اعتبار قابل استفاده شما: {WalletBalance}";
             EnsureTemplate(eventId, templateKey, "پیامک افزایش اعتبار باشگاه مشتریان", bodyBase, "قالب پیش\u200Cفرض پیامک افزایش اعتبار باشگاه مشتریان", connectionString, userName);
         }
