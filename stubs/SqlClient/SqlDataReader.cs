@@ -204,7 +204,7 @@ namespace System.Data.SqlClient
                 for (int i = 0; i < count; i++)
                 {
                     set.Names[i] = reader.GetName(i);
-                    set.TypeNames[i] = reader.GetDataTypeName(i);
+                    set.TypeNames[i] = reader.GetDataTypeName(i).Trim();
                     set.Types[i] = SqlValues.TypeOfDeclared(set.TypeNames[i]);
                 }
 

@@ -38,6 +38,16 @@ namespace Peltavex.Tests
             }
         }
 
+        public object Scalar(string sql)
+        {
+            using (var connection = new SqlConnection(ConnectionString))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
         public void Dispose()
         {
             File.Delete(path);

@@ -99,7 +99,8 @@ namespace Peltavex.Business.Academy
                         row["FinancialItemName"].ToString(),
 
                     // مبلغ بعداً از روی موتور محاسبه می‌شود
-                    Amount = 0
+                    Amount = 0,
+                    IsNewItem = true
                 };
 
                 // Amount is left at zero here and is filled in later by the calculator.

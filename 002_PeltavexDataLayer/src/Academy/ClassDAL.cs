@@ -171,9 +171,7 @@ namespace Peltavex.DataLayer.Academy
                 cmd.Parameters.AddWithValue("@EndDate", info.EndDate);
                 cmd.Parameters.AddWithValue("@IsActive", info.IsActive);
                 cmd.Parameters.AddWithValue("@Description", info.Description);
-                // The editing user is read from UserNew, so callers must put the editor's name
-                // there.
-                cmd.Parameters.AddWithValue("@UserEdit", info.UserNew);
+                cmd.Parameters.AddWithValue("@UserEdit", info.UserEdit);
                 cmd.Parameters.AddWithValue("@DateEdit", DateTime.Now);
 
                 con.Open();
@@ -289,9 +287,7 @@ namespace Peltavex.DataLayer.Academy
                 info.ClassCode = dr["ClassCode"].ToString();
                 info.ClassName = dr["ClassName"].ToString();
                 // IdTeacher can be NULL, because inserts allow it and the list uses a LEFT JOIN.
-                // Convert.ToInt32 throws on DBNull, so the class must have a teacher to be loaded
-                // here.
-                info.IdTeacher = Convert.ToInt32(dr["IdTeacher"]);
+                info.IdTeacher = dr["IdTeacher"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["IdTeacher"]);
                 info.TeacherName = dr["TeacherName"].ToString();
                 // A missing term or teacher gives an empty name, since DBNull.ToString() returns
                 // an empty string.
