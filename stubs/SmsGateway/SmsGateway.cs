@@ -12,7 +12,7 @@ using System.Security;
 using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace Peltavex.Stubs.SmsGateway
 {
@@ -32,7 +32,10 @@ namespace Peltavex.Stubs.SmsGateway
             BaseUrl = "http://127.0.0.1:" + port.ToString(CultureInfo.InvariantCulture) + "/";
             listener.Prefixes.Add(BaseUrl);
             listener.Start();
-            Task.Run(Serve);
+
+            // A thread of its own, so requests are answered (and timed) as they arrive, whatever the
+            // thread pool is doing.
+            new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public string BaseUrl { get; }
@@ -79,7 +82,7 @@ namespace Peltavex.Stubs.SmsGateway
             listener.Close();
         }
 
-        private async Task Serve()
+        private void Serve()
         {
             while (listener.IsListening)
             {
@@ -87,7 +90,7 @@ namespace Peltavex.Stubs.SmsGateway
 
                 try
                 {
-                    context = await listener.GetContextAsync().ConfigureAwait(false);
+                    context = listener.GetContext();
                 }
                 catch (Exception)
                 {

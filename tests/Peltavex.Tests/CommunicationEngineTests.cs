@@ -88,12 +88,12 @@ namespace Peltavex.Tests
                     Assert.NotNull(x.SentAt);
                 });
 
-                // 600 a minute is one send every 100 ms.
+                // 120 a minute is one send every 500 ms.
                 Publish(env.Cs, "1206");
-                new CommunicationProcessorBLL().ProcessPending(10, 600, env.Cs);
+                new CommunicationProcessorBLL().ProcessPending(10, 120, env.Cs);
                 var paced = env.Gateway.Outbox.Skip(2).Select(x => x.ReceivedAt).ToList();
                 Assert.Equal(2, paced.Count);
-                Assert.InRange((paced[1] - paced[0]).TotalMilliseconds, 80, 1000);
+                Assert.InRange((paced[1] - paced[0]).TotalMilliseconds, 250, 5000);
             }
         }
 

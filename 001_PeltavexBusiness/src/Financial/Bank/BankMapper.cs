@@ -29,7 +29,7 @@ namespace Peltavex.Business.Financial.Bank
                 CenterId = vm.CenterId,
 
                 AccountNumber = vm.AccountNumber,
-                AccountId = vm.AccountCode,
+                AccountCode = vm.AccountCode,
                 BankName = vm.BankName,
 
                 CardNumber = vm.CardNumber,
