@@ -13,6 +13,12 @@ namespace Peltavex.Business.GridLayout
     {
         private static readonly List<GridRegistryItem> _items = new List<GridRegistryItem>();
 
+        static GridRegistry()
+        {
+            Register(GridKeys.Person, "اشخاص", FrmAshkhasLayout.GetDefault);
+            Register(GridKeys.ResSefaresh, "سفارش رستوران", FrmResSefareshLayout.GetDefault);
+        }
+
         public static IReadOnlyList<GridRegistryItem> Items
         {
             get { return _items; }
