@@ -541,7 +541,10 @@ CREATE TABLE tbl_Moshtarek (
     IsGood BIT NULL,
     IsBad BIT NULL,
     IsRaked BIT NULL,
-    CurHamle FLOAT NULL
+    CurHamle FLOAT NULL,
+    txtAge INT NULL,
+    cmbDasteh1 NVARCHAR(100) NULL,
+    cmbDasteh2 NVARCHAR(100) NULL
 );
 
 CREATE TABLE tbl_MoshtarekSubTel (
@@ -585,4 +588,38 @@ CREATE TABLE Res_tblTypeMenu (
     chkInTablet BIT NULL,
     chkInSite BIT NULL,
     chkRaked BIT NULL
+);
+
+-- Services (the Entity Framework repositories)
+
+CREATE TABLE tbl_Driver (
+    IdDriver INT IDENTITY(1,1) PRIMARY KEY,
+    CodeDriver INT NULL,
+    NameDriver NVARCHAR(200) NULL,
+    DateEnter NVARCHAR(10) NULL,
+    DateExit NVARCHAR(10) NULL,
+    TelDariver NVARCHAR(50) NULL,
+    MobileDriver NVARCHAR(20) NULL,
+    AddressDriver NVARCHAR(500) NULL,
+    CodeMelliDriver NVARCHAR(20) NULL,
+    NumGavahiDriver NVARCHAR(50) NULL,
+    PelakCar NVARCHAR(50) NULL,
+    ModelCar NVARCHAR(100) NULL,
+    DarsadDriver NVARCHAR(20) NULL,
+    chkTarhCar BIT NULL,
+    chkZojCar BIT NULL,
+    NumberKart NVARCHAR(50) NULL,
+    PathPhoto NVARCHAR(500) NULL,
+    PathSound NVARCHAR(500) NULL,
+    txtShNum NVARCHAR(50) NULL,
+    txtNumBimeh NVARCHAR(50) NULL,
+    txtNameFater NVARCHAR(100) NULL,
+    txtDateTavalod NVARCHAR(10) NULL,
+    txtSadereh NVARCHAR(100) NULL,
+    txtZamen NVARCHAR(200) NULL,
+    NumberKartBank NVARCHAR(50) NULL,
+    chkRaked BIT NULL,
+    cmbSemat NVARCHAR(100) NULL,
+    txtBarCode NVARCHAR(100) NULL,
+    txtRIdAshkhas FLOAT NULL
 );

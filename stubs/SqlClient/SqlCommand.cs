@@ -181,7 +181,18 @@ namespace System.Data.SqlClient
                     }
                 }
 
-                using (SqliteDataReader reader = command.ExecuteReader())
+                SqliteDataReader reader;
+
+                try
+                {
+                    reader = command.ExecuteReader();
+                }
+                catch (SqliteException ex)
+                {
+                    throw new SqlException(ex.Message, ex.SqliteErrorCode, ex);
+                }
+
+                using (reader)
                 {
                     if (reader.FieldCount > 0)
                     {

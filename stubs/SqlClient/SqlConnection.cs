@@ -17,6 +17,7 @@ namespace System.Data.SqlClient
         public SqlConnection(string connectionString)
         {
             Inner = new SqliteConnection(connectionString);
+            Inner.StateChange += (sender, e) => OnStateChange(e);
         }
 
         public override string ConnectionString
@@ -29,9 +30,15 @@ namespace System.Data.SqlClient
 
         public override string DataSource => Inner.DataSource;
 
-        public override string ServerVersion => Inner.ServerVersion;
+        /// <summary>
+        /// The SQL Server version whose T-SQL this replacement accepts (2012), as callers such as
+        /// Entity Framework's SQL Server provider read it.
+        /// </summary>
+        public override string ServerVersion => "11.00.0000";
 
         public override ConnectionState State => Inner.State;
+
+        protected override DbProviderFactory DbProviderFactory => SqlClientFactory.Instance;
 
         public override void Open()
         {

@@ -56,6 +56,12 @@ namespace System.Data.SqlClient
 
         public override object Value { get; set; }
 
+        /// <summary>
+        /// Named by Entity Framework's SQL Server provider for user-defined types, which SQLite does not
+        /// have; it is kept and not used.
+        /// </summary>
+        public string UdtTypeName { get; set; }
+
         public override void ResetDbType()
         {
             sqlDbType = null;

@@ -229,6 +229,16 @@ namespace System.Data.SqlClient
 
             List<StatementStep> triggers = new List<StatementStep>();
 
+            // INSERT [t](…) and DELETE [t] WHERE … as Entity Framework writes them: INTO and FROM are optional in T-SQL.
+            if (statement.Count > 1 && statement[0].Is("INSERT") && !statement[1].Is("INTO"))
+            {
+                statement.Insert(1, new Token(TokenKind.Word, "INTO"));
+            }
+            else if (statement.Count > 1 && statement[0].Is("DELETE") && FindTopLevel(statement, 1, t => t.Is("FROM")) < 0)
+            {
+                statement.Insert(1, new Token(TokenKind.Word, "FROM"));
+            }
+
             statement = RewriteCteUpdate(statement);
             statement = RewriteOutput(statement);
             statement = RewriteUpdateFrom(statement);
@@ -689,7 +699,7 @@ namespace System.Data.SqlClient
         }
 
         /// <summary>
-        /// GETDATE(), ISNULL(a, b), SCOPE_IDENTITY() and DATEADD(unit, n, d) in SQLite's terms.
+        /// GETDATE(), ISNULL(a, b), SCOPE_IDENTITY(), DATEADD(unit, n, d) and @@ROWCOUNT in SQLite's terms.
         /// </summary>
         private static List<Token> RewriteFunctions(List<Token> s)
         {
@@ -697,6 +707,12 @@ namespace System.Data.SqlClient
 
             for (int i = 0; i + 1 < result.Count; i++)
             {
+                if (result[i].Kind == TokenKind.Parameter && string.Equals(result[i].Value, "@@ROWCOUNT", StringComparison.OrdinalIgnoreCase))
+                {
+                    result[i] = new Token(TokenKind.Word, "changes()");
+                    continue;
+                }
+
                 if (result[i].Kind != TokenKind.Word || !result[i + 1].IsSymbol("("))
                 {
                     continue;
