@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Threading.Tasks;
 using Peltavex.Business.Communication;
 using Peltavex.Framework.Communication.Core.Models;
 using Peltavex.Framework.Communication.Engine;
@@ -156,7 +157,7 @@ namespace Peltavex.Tests
         }
 
         [Fact]
-        public void CreditDropsByWhatWasSent()
+        public async Task CreditDropsByWhatWasSent()
         {
             using (var env = new SmsTestEnvironment())
             {
@@ -171,8 +172,8 @@ namespace Peltavex.Tests
                 new CommunicationProcessorBLL().ProcessPending(10, env.Cs);
 
                 // 100 Persian letters take two parts.
-                Assert.Equal(98m, new KavenegarAccountService().GetRemainCreditAsync(env.Cs).GetAwaiter().GetResult());
-                Assert.Equal(98m, new HiroAccountService().GetRemainCreditAsync(env.Cs).GetAwaiter().GetResult());
+                Assert.Equal(98m, await new KavenegarAccountService().GetRemainCreditAsync(env.Cs));
+                Assert.Equal(98m, await new HiroAccountService().GetRemainCreditAsync(env.Cs));
             }
         }
     }

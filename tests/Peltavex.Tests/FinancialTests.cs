@@ -87,6 +87,8 @@ namespace Peltavex.Tests
                 Assert.True(bank.Success && pos.Success, bank.Message + pos.Message);
                 Assert.Equal(2L, db.Scalar("SELECT COUNT(*) FROM KhaVarizHesab WHERE R_Hesab = 1 AND BankName = N'ملت'"));
                 Assert.Equal("ملت", new BankBLL().GetAccounts(db.ConnectionString).Single().BankName);
+                db.Execute("INSERT INTO KhaNoeVariz (NoeVariz) VALUES (N'چک'), (N'پوز'), (N'واریز')");
+                Assert.Equal(new[] { "پوز", "واریز" }, new BankBLL().GetEnrollmentPaymentMethods(db.ConnectionString).Select(x => x.NoeVariz));
 
                 Assert.Equal("مبلغ پرداخت صحیح نیست.", engine.Receive(new BankReceiveVM { AccountCode = 1 }, db.ConnectionString).Message);
                 Assert.Equal("حساب مقصد انتخاب نشده است.", engine.Receive(new BankReceiveVM { Amount = 1 }, db.ConnectionString).Message);

@@ -99,9 +99,19 @@ namespace Peltavex.Tests
                 phones.Insert(1, new PersonPhoneInfo { PhoneType = PhoneType.Phone, Number = "02155550000", IsPrimary = true, Description = "محل کار" }, db.ConnectionString);
                 Assert.Equal(new[] { (PhoneType.Mobile, false), (PhoneType.Phone, true) }, phones.GetPhones(1, db.ConnectionString).Select(p => (p.PhoneType, p.IsPrimary)));
 
+                PersonPhoneInfo work = phones.GetPhones(1, db.ConnectionString)[1];
+                work.Number = "02155551111";
+                work.IsPrimary = false;
+                phones.Update(work.Id, 1, work, db.ConnectionString);
+                phones.Delete(1, db.ConnectionString);
+                Assert.Equal(("02155551111", false), phones.GetPhones(1, db.ConnectionString).Select(p => (p.Number, p.IsPrimary)).Single());
+
                 var addresses = new PersonAddressBLL();
                 addresses.Insert(1, new PersonAddressInfo { Address = "تهران، خیابان آزادی", IsPrimary = true }, db.ConnectionString);
-                Assert.Equal("تهران، خیابان آزادی", addresses.GetAddresses(1, db.ConnectionString).Single().Address);
+                addresses.Insert(1, new PersonAddressInfo { Address = "کرج", IsPrimary = true }, db.ConnectionString);
+                Assert.Equal(new[] { ("تهران، خیابان آزادی", false), ("کرج", true) }, addresses.GetAddresses(1, db.ConnectionString).Select(a => (a.Address, a.IsPrimary)));
+                addresses.Delete(2, db.ConnectionString);
+                Assert.Single(addresses.GetAddresses(1, db.ConnectionString));
 
                 db.Execute("INSERT INTO tbl_Role (RoleKey, RoleName) VALUES ('Customer', N'مشتری'), ('Teacher', N'مدرس'), ('Old', N'قدیمی')");
                 db.Execute("UPDATE tbl_Role SET IsActive = 0 WHERE RoleKey = 'Old'");
