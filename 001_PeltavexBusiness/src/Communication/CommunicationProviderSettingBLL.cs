@@ -44,6 +44,10 @@ namespace Peltavex.Business.Communication
             return dal.GetSettingsByProvider(idCommunicationProvider, connectionString);
         }
 
+        /// <summary>
+        /// Callers must treat a null or blank result as a missing setting; the Kavenegar credit
+        /// check throws in that case.
+        /// </summary>
         public string GetSettingValue(int idCommunicationProvider, string settingKey, string connectionString)
         {
             return dal.GetSettingValue(idCommunicationProvider, settingKey, connectionString);
