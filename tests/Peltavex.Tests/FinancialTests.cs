@@ -41,6 +41,12 @@ namespace Peltavex.Tests
             using (var db = Enrolled())
             {
                 CashResultVM result = new CashEngine().Receive(Cash(300000), db.ConnectionString);
+                // Bank deposit 1 on the same reference: its link shares FinancialId 1 with the cash receipt.
+                new BankEngine().Receive(new BankReceiveVM
+                {
+                    Amount = 200000, TransactionDate = "1405/09/03", ReferenceId = 1, ReferenceTypeKey = ReferenceTypeKeys.Enrollment,
+                    AccountCode = 1, PaymentType = "واریز", UserName = "admin"
+                }, db.ConnectionString);
 
                 Assert.True(result.Success, result.Message);
                 Assert.Equal(1, result.FinancialId);

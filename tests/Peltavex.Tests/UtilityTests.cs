@@ -48,7 +48,9 @@ namespace Peltavex.Tests
                 Assert.Empty(manager.GetLayout(8, GridKeys.Person));
 
                 manager.ResetToDefault(7, GridKeys.Person, FrmAshkhasLayout.GetDefault());
-                Assert.Equal(FrmAshkhasLayout.GetDefault().Select(c => c.ColumnName), manager.GetLayout(7, GridKeys.Person).Select(c => c.ColumnName));
+                layout = manager.GetLayout(7, GridKeys.Person);
+                Assert.Equal(FrmAshkhasLayout.GetDefault().Select(c => c.ColumnName), layout.Select(c => c.ColumnName));
+                Assert.Equal((true, false), (layout.Single(c => c.ColumnName == "IdMoshtarek").IsSystemColumn, layout.Single(c => c.ColumnName == "NameMoshtarek").IsSystemColumn));
                 Assert.True(GridRegistry.Exists(GridKeys.ResSefaresh));
                 var unknown = Assert.Throws<Exception>(() => manager.InitializeLayout(7, "Unknown.Grid", Columns("A")));
                 Assert.Equal("Grid 'Unknown.Grid' ثبت نشده است.", unknown.Message);

@@ -78,8 +78,7 @@ namespace Peltavex.DataLayer.GridLayout
         }
 
         /// <summary>
-        /// Adds one column setting. IsSystemColumn is not in the column list, so its value is left
-        /// to the table. Id is not read back.
+        /// Adds one column setting. Id is not read back.
         /// </summary>
         public void Insert(
             GridColumnSettingVM item)
@@ -100,7 +99,8 @@ namespace Peltavex.DataLayer.GridLayout
              Visible,
              DisplayIndex,
              Width,
-            IsLocked
+            IsLocked,
+             IsSystemColumn
             )
             VALUES
             (
@@ -111,7 +111,8 @@ namespace Peltavex.DataLayer.GridLayout
              @Visible,
              @DisplayIndex,
              @Width,
-             @IsLocked
+             @IsLocked,
+             @IsSystemColumn
             )";
 
                 using (
@@ -151,6 +152,10 @@ namespace Peltavex.DataLayer.GridLayout
                     cmd.Parameters.AddWithValue(
                         "@IsLocked",
                         item.IsLocked);
+
+                    cmd.Parameters.AddWithValue(
+                        "@IsSystemColumn",
+                        item.IsSystemColumn);
 
                     conn.Open();
 

@@ -206,8 +206,7 @@ namespace Peltavex.DataLayer.Financial.Cash
 
         /// <summary>
         /// Lists cash receipts of one enrollment, newest first by key. Only active links count, and
-        /// bank receipts are not included. Links of any FinancialTypeKey are joined to tbl_Sandoq
-        /// by id alone.
+        /// bank receipts are not included.
         /// </summary>
         public List<CashPaymentListVM> GetPaymentsByReference(long referenceId, string connectionString)
         {
@@ -234,6 +233,7 @@ namespace Peltavex.DataLayer.Financial.Cash
                     R.ReferenceTypeKey = 'Enrollment'
                     AND R.ReferenceId = @ReferenceId
                     AND R.IsActive = 1
+                    AND R.FinancialTypeKey = 'Cash'
 
                 ORDER BY
                     S.IdSandoq DESC
