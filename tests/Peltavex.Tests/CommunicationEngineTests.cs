@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Peltavex.Business.Communication;
 using Peltavex.Framework.Communication.Core.Models;
 using Peltavex.Framework.Communication.Engine;
+using Peltavex.Framework.Communication.Providers.HiroSms;
 using Peltavex.Stubs.SmsGateway;
 using Peltavex.ViewModels.Communication;
 using Xunit;
@@ -115,6 +116,18 @@ namespace Peltavex.Tests
                 Assert.Equal("ارسال پیام به کاوه‌نگار ناموفق بود.", items.Single(x => x.ProviderKey == "Kavenegar").LastError);
                 Assert.Equal("Provider مناسب برای ارسال پیام پیدا نشد.", items.Single(x => x.ProviderKey == "Unknown").LastError);
                 Assert.Equal(2, new CommunicationQueueBLL().GetQueueSummary(env.Cs).FailedCount);
+
+                // URL mode needs only its own address, not the REST one.
+                var urlOnly = new HiroSmsProvider(new HiroSmsProviderOptions
+                {
+                    ApiMode = HiroSmsApiMode.Url,
+                    UrlApiBaseAddress = env.Gateway.BaseUrl + "hiro/wbs/url/send.php",
+                    Token = SmsTestEnvironment.HiroToken,
+                    SenderAddress = "3000"
+                });
+                var message = new CommunicationMessage { Body = "متن" };
+                message.Recipient.Mobile = "09121234567";
+                Assert.True(urlOnly.Send(message).IsSuccess);
 
                 env.Gateway.Dispose();
                 new CommunicationQueueBLL().DeleteAllUnsent(env.Cs);

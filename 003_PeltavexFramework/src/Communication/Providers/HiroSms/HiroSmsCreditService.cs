@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Security;
 using System.Threading.Tasks;
@@ -9,7 +10,7 @@ namespace Peltavex.Framework.Communication.Providers.HiroSms
 {
     public class HiroSmsCreditService
     {
-        private const string CreditUrl = "http://87.248.137.75:80/webservice/send.php";
+        private const string CreditUrl = "https://87.248.137.75/webservice/send.php";
 
         public async Task<decimal?> GetCreditAsync(string userName, string password, string creditUrl = null)
         {
@@ -67,7 +68,7 @@ namespace Peltavex.Framework.Communication.Providers.HiroSms
                 decimal credit;
 
                 if (string.Equals(element.Name.LocalName, "return", StringComparison.OrdinalIgnoreCase)
-                    && decimal.TryParse(element.Value.Trim(), out credit))
+                    && decimal.TryParse(element.Value.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out credit))
                     return credit;
             }
 

@@ -203,7 +203,7 @@ namespace Peltavex.Framework.Communication.Providers.HiroSms
                 throw new InvalidOperationException("توکن هیرو پیامک مشخص نشده است.");
             }
 
-            if (string.IsNullOrWhiteSpace(options.BaseUrl))
+            if (string.IsNullOrWhiteSpace(options.ApiMode == HiroSmsApiMode.Url ? options.UrlApiBaseAddress : options.BaseUrl))
             {
                 throw new InvalidOperationException("آدرس وب\u200Cسرویس هیرو پیامک مشخص نشده است.");
             }
