@@ -149,6 +149,10 @@ namespace Peltavex.Tests
                 enrollments.Delete(id, db.ConnectionString);
                 Assert.Null(enrollments.GetEnrollment(id, db.ConnectionString));
                 Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM Edu_EnrollmentItem"));
+
+                // The header alone, with no description entered.
+                int idHeader = enrollments.SaveEnrollment(new EnrollmentInfo { IdClass = 1, IdPerson = 3, RegisterDate = "1405/09/02", IsActive = true, UserNew = "admin" }, null, db.ConnectionString);
+                Assert.Equal("علی", enrollments.GetEnrollment(idHeader, db.ConnectionString).PersonName);
             }
         }
 

@@ -246,7 +246,7 @@ namespace Peltavex.Business.Academy
 
                     cmd.Parameters.AddWithValue(
                         "@Description",
-                        info.Description);
+                        (object)info.Description ?? DBNull.Value);
 
                     cmd.Parameters.AddWithValue(
                         "@IsActive",
@@ -258,7 +258,7 @@ namespace Peltavex.Business.Academy
 
                     cmd.Parameters.AddWithValue(
                         "@DateNew",
-                        info.DateNew);
+                        (object)info.DateNew ?? DBNull.Value);
 
                     return Convert.ToInt32(
                         cmd.ExecuteScalar());

@@ -34,7 +34,7 @@ namespace Peltavex.Business.GridLayout.DefaultLayouts
                 new GridColumnSettingVM { ColumnName="CurBes",HeaderText="بستانکار",Visible=false,DisplayIndex=18,Width=100},
                 new GridColumnSettingVM { ColumnName="UserNewName",HeaderText="کاربر",Visible=false,DisplayIndex=19,Width=100},
                 new GridColumnSettingVM { ColumnName="DateFactor",HeaderText="تاریخ",Visible=false,DisplayIndex=20,Width=90},
-                new GridColumnSettingVM { ColumnName="CurColFactor",HeaderText="مبلغ فاکتور",Visible=true,DisplayIndex=20,Width=90}
+                new GridColumnSettingVM { ColumnName="CurColFactor",HeaderText="مبلغ فاکتور",Visible=true,DisplayIndex=21,Width=90}
             };
         }
     }
