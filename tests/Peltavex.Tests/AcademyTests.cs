@@ -7,6 +7,7 @@ using Peltavex.Business.Academy.Settings;
 using Peltavex.Business.Common;
 using Peltavex.Business.Common.Settings;
 using Peltavex.Business.Person;
+using Peltavex.DataLayer.Academy;
 using Peltavex.Framework.Settings;
 using Peltavex.ViewModels.Academy;
 using Peltavex.ViewModels.Academy.Enums;
@@ -73,6 +74,13 @@ namespace Peltavex.Tests
                 ClassManagementListVM python = Assert.Single(management.GetClasses(1, db.ConnectionString));
                 Assert.Equal((2, 18), (python.EnrollmentCount, python.RemainingCapacity));
                 Assert.Equal(new[] { "سارا", "علی" }, management.GetStudents(1, db.ConnectionString).Select(x => x.PersonName));
+
+                // Making term 2 the current one leaves the other terms as they were.
+                db.Execute("INSERT INTO tbl_Term (TermName, IsActive) VALUES (N'زمستان ۱۴۰۵', 0), (N'بهار ۱۴۰۶', 0)");
+                var terms = new TermDAL();
+                terms.SetActiveTerm(db.ConnectionString);
+                terms.SetCurrentTerm(2, db.ConnectionString);
+                Assert.Equal(2, terms.GetCurrentTermId(db.ConnectionString));
             }
         }
 
@@ -143,7 +151,7 @@ namespace Peltavex.Tests
                 EnrollmentInfo read = enrollments.GetEnrollment(id, db.ConnectionString);
                 Assert.Equal(("سارا", "پایتون", "مهندس رضایی", 1800000m), (read.PersonName, read.ClassName, read.TeacherName, read.FinalAmount));
                 EnrollmentItemInfo line = Assert.Single(new EnrollmentItemBLL().GetEnrollmentItems(id, db.ConnectionString));
-                Assert.Equal(("تخفیف", 200000m, 2000000m), (line.FinancialItemName, line.Amount, line.BaseAmount));
+                Assert.Equal(("تخفیف", 200000m, 2000000m, (short)1), (line.FinancialItemName, line.Amount, line.BaseAmount, line.CalculationOrder));
                 Assert.Throws<Exception>(() => Enroll(db, 2));
 
                 enrollments.Delete(id, db.ConnectionString);

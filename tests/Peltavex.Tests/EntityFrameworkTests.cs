@@ -73,7 +73,7 @@ namespace Peltavex.Tests
                     Assert.True(drivers.DeletePerson(1));
                     context.SaveChanges();
                     Assert.Empty(drivers.GetAllPerons());
-                    Assert.True(drivers.DeletePerson(99));
+                    Assert.False(drivers.DeletePerson(99));
 
                     var customers = new GenericRepository<tbl_Moshtarek>(context);
                     Assert.Equal("رضا کریمی", customers.Get(x => x.NameMoshtarek.Contains("کریمی")).Single().NameMoshtarek);

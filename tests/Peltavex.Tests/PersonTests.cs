@@ -53,17 +53,21 @@ namespace Peltavex.Tests
             {
                 var bll = new PersonBLL();
                 bll.Save(Person("1041", "مریم احمدی", "09121110000"), true, db.ConnectionString);
-                bll.Save(Person("1042", "رضا کریمی", "09352220000"), true, db.ConnectionString);
+                PersonInfo legal = Person("1042", "رضا کریمی", "09352220000");
+                legal.PersonType = PersonType.Legal;
+                legal.IncreasePercent = 5;
+                legal.ShippingAmount = 30000;
+                bll.Save(legal, true, db.ConnectionString);
                 bll.Save(Person("1043", "بی‌شماره", " "), true, db.ConnectionString);
 
                 PersonInfo reza = bll.GetPerson(2, db.ConnectionString);
                 reza.NationalCode = "0012345678";
                 reza.Gender = GenderType.Male;
                 reza.Image = new byte[] { 1, 2, 3 };
-                reza.UserEdit = 1;
                 bll.Save(reza, false, db.ConnectionString);
                 PersonInfo read = bll.GetPerson(2, db.ConnectionString);
                 Assert.Equal(("0012345678", GenderType.Male, 3), (read.NationalCode, read.Gender, read.Image.Length));
+                Assert.Equal((PersonType.Legal, 5m, 30000m), (read.PersonType, read.IncreasePercent, read.ShippingAmount));
 
                 Assert.Equal(2, bll.GetDuplicateMobile(1, "09352220000", db.ConnectionString).Id);
                 Assert.Null(bll.GetDuplicateMobile(2, "09352220000", db.ConnectionString));
@@ -83,6 +87,7 @@ namespace Peltavex.Tests
                 Assert.Equal((1041, 1042, 2), (range.MinCode, range.MaxCode, range.PersonCount));
 
                 bll.Delete(1, db.ConnectionString);
+                Assert.False(bll.GetPerson(1, db.ConnectionString).IsActive);
                 Assert.Equal(new[] { 2 }, bll.GetPersonsWithMobile(db.ConnectionString).Select(p => p.Id));
                 Assert.Equal(2, bll.GetPersons(db.ConnectionString).Rows.Count);
             }
@@ -95,7 +100,7 @@ namespace Peltavex.Tests
             {
                 new PersonBLL().Save(Person("1", "مریم", "09121110000"), true, db.ConnectionString);
                 var phones = new PersonPhoneBLL();
-                phones.Insert(1, new PersonPhoneInfo { PhoneType = PhoneType.Mobile, Number = "09121110000", IsPrimary = true, Description = "" }, db.ConnectionString);
+                phones.Insert(1, new PersonPhoneInfo { PhoneType = PhoneType.Mobile, Number = "09121110000", IsPrimary = true }, db.ConnectionString);
                 phones.Insert(1, new PersonPhoneInfo { PhoneType = PhoneType.Phone, Number = "02155550000", IsPrimary = true, Description = "محل کار" }, db.ConnectionString);
                 Assert.Equal(new[] { (PhoneType.Mobile, false), (PhoneType.Phone, true) }, phones.GetPhones(1, db.ConnectionString).Select(p => (p.PhoneType, p.IsPrimary)));
 

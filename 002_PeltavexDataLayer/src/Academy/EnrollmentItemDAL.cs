@@ -350,6 +350,10 @@ namespace Peltavex.DataLayer.Academy
                         Convert.ToDecimal(
                             dr["Amount"]);
 
+                    item.CalculationOrder =
+                        Convert.ToInt16(
+                            dr["CalculationOrder"]);
+
                     item.FinancialItemName =
                         dr["FinancialItemName"].ToString();
 

@@ -198,15 +198,17 @@ namespace Peltavex.DataLayer.Academy
         }
 
         // ======== SET CURRENT TERM ========
-        public void SetCurrentTerm(string connectionString)
+        public void SetCurrentTerm(int idTerm, string connectionString)
         {
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 // ترم جاری همیشه IsActive = 1
                 string sql = @"UPDATE tbl_Term
-              SET IsActive = 1";
+              SET IsActive = 1
+              WHERE IdTerm = @IdTerm";
 
                 SqlCommand cmd = new SqlCommand(sql, cn);
+                cmd.Parameters.AddWithValue("@IdTerm", idTerm);
 
                 cn.Open();
                 cmd.ExecuteNonQuery();

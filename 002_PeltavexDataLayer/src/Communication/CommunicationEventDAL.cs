@@ -363,9 +363,7 @@ namespace Peltavex.DataLayer.Communication
             using (SqlConnection conn = new SqlConnection(connectionString))
             using (SqlCommand cmd = new SqlCommand(strSql, conn))
             {
-                // The key is passed as given here, without SqlParameterHelper, unlike
-                // GetCommunicationEventByKey.
-                cmd.Parameters.AddWithValue("@EventKey", eventKey);
+                cmd.Parameters.AddWithValue("@EventKey", SqlParameterHelper.GetValue(eventKey));
 
                 conn.Open();
 

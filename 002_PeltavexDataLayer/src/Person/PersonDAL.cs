@@ -179,9 +179,19 @@ namespace Peltavex.DataLayer.Person
                             ? Convert.ToInt32(dr["CodeDasteh2"])
                             : (int?)null;
 
-                    // A NULL discount or shipping amount reads as 0.
+                    // A NULL discount, increase or shipping amount reads as 0.
                     info.DiscountPercent =
                         dr["TakhfifDarsad"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["TakhfifDarsad"]);
+
+                    info.IncreasePercent =
+                        dr["AddDarsad"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["AddDarsad"]);
+
+                    info.PersonType =
+                        dr["PersonType"] == DBNull.Value ? default(PersonType) : (PersonType)Convert.ToByte(dr["PersonType"]);
+
+                    // A removed person (IsRaked 1) loads as inactive.
+                    info.IsActive =
+                        dr["IsRaked"] == DBNull.Value || !Convert.ToBoolean(dr["IsRaked"]);
 
                     info.ShippingAmount =
                         dr["CurHamle"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["CurHamle"]);
@@ -320,7 +330,8 @@ namespace Peltavex.DataLayer.Person
                     DateNew,
                     IsGood,
                     IsBad,
-                    IsRaked
+                    IsRaked,
+                    CurHamle
                 )
                 VALUES
                 (
@@ -363,7 +374,8 @@ namespace Peltavex.DataLayer.Person
                     @DateNew,
                     @IsGood,
                     @IsBad,
-                    @IsRaked
+                    @IsRaked,
+                    @CurHamle
                 )";
 
                 SqlCommand cmd = new SqlCommand(query, con);
@@ -497,6 +509,9 @@ namespace Peltavex.DataLayer.Person
                 cmd.Parameters.AddWithValue(
                     "@IsRaked", !info.IsActive);
 
+                cmd.Parameters.AddWithValue(
+                    "@CurHamle", info.ShippingAmount);
+
                 con.Open();
                 cmd.ExecuteNonQuery();
             }
@@ -508,8 +523,7 @@ namespace Peltavex.DataLayer.Person
                 new SqlConnection(connectionString))
             {
                 // CodeMoshtarek and DateEshterak are not in the SET list, so a person's code and
-                // joining date stay as they were inserted. CurHamle is written here but has no
-                // place in the insert.
+                // joining date stay as they were inserted.
                 string query = @"UPDATE tbl_Moshtarek
             SET
             NameMoshtarek=@NameMoshtarek,
@@ -663,7 +677,7 @@ namespace Peltavex.DataLayer.Person
                 }
 
                 cmd.Parameters.AddWithValue(
-                    "@UserEdit", info.UserEdit);
+                    "@UserEdit", (object)info.UserEdit ?? DBNull.Value);
 
                 // DateEdit is taken from the application machine's clock at the moment of saving.
                 cmd.Parameters.AddWithValue(

@@ -108,8 +108,8 @@ namespace Peltavex.DataLayer.Person
                 var cmd = new SqlCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue("@PersonId", personId);
-                cmd.Parameters.AddWithValue("@SubName", info.Description);
-                cmd.Parameters.AddWithValue("@TelMoshtarek", info.Number);
+                cmd.Parameters.AddWithValue("@SubName", (object)info.Description ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@TelMoshtarek", (object)info.Number ?? DBNull.Value);
                 cmd.Parameters.AddWithValue("@IsPrimary", info.IsPrimary);
 
                 // The enum goes in as its int value. This is the same number that GetPhones casts
@@ -170,8 +170,8 @@ namespace Peltavex.DataLayer.Person
                 var cmd = new SqlCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue("@Id", id);
-                cmd.Parameters.AddWithValue("@SubName", info.Description);
-                cmd.Parameters.AddWithValue("@TelMoshtarek", info.Number);
+                cmd.Parameters.AddWithValue("@SubName", (object)info.Description ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@TelMoshtarek", (object)info.Number ?? DBNull.Value);
                 cmd.Parameters.AddWithValue("@IsPrimary", info.IsPrimary);
 
                 cmd.Parameters.AddWithValue(

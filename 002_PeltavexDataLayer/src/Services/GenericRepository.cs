@@ -70,7 +70,10 @@ namespace Peltavex.DataLayer.Services
         public virtual void Delete(object Id)
         {
             TEntity entity = GetById(Id);
-            Delete(entity);
+            if (entity != null)
+            {
+                Delete(entity);
+            }
         }
 
     }

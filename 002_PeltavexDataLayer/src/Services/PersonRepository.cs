@@ -79,11 +79,10 @@ namespace Peltavex.DataLayer.Services
         {
             try
             {
-                // Find returns null for an unknown id; DeletePerson then catches the failure, and
-                // this method still returns true.
+                // Find returns null for an unknown id; DeletePerson then catches the failure and
+                // returns false.
                 var person = GetPersonById(personId);
-                DeletePerson(person);
-                return true;
+                return DeletePerson(person);
             }
             catch
             {

@@ -148,7 +148,7 @@ namespace Peltavex.DataLayer.Common.Settings
 
             cmd.Parameters.AddWithValue(
                 "@SettingValue",
-                entity.SettingValue);
+                (object)entity.SettingValue ?? DBNull.Value);
 
             // Both user parameters are bound even though each branch reads only one. SQL Server
             // fails any reference to an undeclared parameter, so dropping either one breaks the

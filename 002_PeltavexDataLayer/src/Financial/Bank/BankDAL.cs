@@ -287,10 +287,12 @@ namespace Peltavex.DataLayer.Financial.Bank
                 }
                 catch (Exception ex)
                 {
-                    // The rollback's own exception is not caught here. If the connection is
-                    // already broken, it escapes and replaces the original error.
+                    // A rollback that fails because the connection is already broken is ignored,
+                    // so the original error is the one reported.
                     if (tran != null)
-                        tran.Rollback();
+                    {
+                        try { tran.Rollback(); } catch { }
+                    }
 
                     result.Success = false;
                     result.Message = ex.Message;

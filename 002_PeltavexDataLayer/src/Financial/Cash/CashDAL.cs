@@ -128,11 +128,10 @@ namespace Peltavex.DataLayer.Financial.Cash
                     .Add("@txtCodeAmelHazineh", System.Data.SqlDbType.Float)
                     .Value = record.PersonId;
 
-                    // A null PersonName would leave the parameter with no value and make the
-                    // insert fail. Other text fields fall back to "".
+                    // Like the other text fields, a null PersonName falls back to "".
                     cmd.Parameters
                     .Add("@txtNameAmelHazineh", System.Data.SqlDbType.NVarChar)
-                    .Value = record.PersonName;
+                    .Value = record.PersonName ?? "";
 
                     // The new tbl_Sandoq key. It becomes FinancialId in the link row, so this
                     // insert must run first.
@@ -192,9 +191,12 @@ namespace Peltavex.DataLayer.Financial.Cash
                 catch (Exception ex)
                 {
                     // tran is null when Open or BeginTransaction failed, and then there is nothing
-                    // to roll back.
+                    // to roll back. A rollback that fails on a broken connection is ignored, so the
+                    // original error is the one reported.
                     if (tran != null)
-                        tran.Rollback();
+                    {
+                        try { tran.Rollback(); } catch { }
+                    }
 
                     result.Success = false;
                     result.Message = ex.Message;
