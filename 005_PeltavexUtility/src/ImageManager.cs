@@ -26,8 +26,8 @@ namespace Peltavex.Utility
         {
             if (image == null)
             {
-                // A null image drops the reference without disposing the previous one.
-                _image = null;
+                // A null image disposes and drops the previous one.
+                Clear();
                 return;
             }
 
@@ -41,7 +41,7 @@ namespace Peltavex.Utility
         {
             if (bytes == null || bytes.Length == 0)
             {
-                _image = null;
+                Clear();
                 return;
             }
 
@@ -50,6 +50,7 @@ namespace Peltavex.Utility
             using (var ms = new MemoryStream(bytes))
             using (var temp = Image.FromStream(ms))
             {
+                _image?.Dispose();
                 _image = new Bitmap(temp);
             }
         }

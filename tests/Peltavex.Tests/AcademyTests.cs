@@ -11,7 +11,9 @@ using Peltavex.DataLayer.Academy;
 using Peltavex.Framework.Settings;
 using Peltavex.ViewModels.Academy;
 using Peltavex.ViewModels.Academy.Enums;
+using Peltavex.Utility.Extensions;
 using Peltavex.ViewModels.Common;
+using Peltavex.ViewModels.Common.Enums;
 using Peltavex.ViewModels.Person;
 using Xunit;
 
@@ -100,6 +102,8 @@ namespace Peltavex.Tests
                 Assert.Throws<Exception>(() => classFees.Save(new ClassFinancialItemInfo { IdClass = 1, IdFinancialItem = 1, CalculationValue = 5, UserNew = "admin" }, true, db.ConnectionString));
                 DataRow row = (DataRow)Assert.Single(classFees.GetClassFinancialItems(1, db.ConnectionString).Rows);
                 Assert.Equal(("تخفیف", "درصد", 10m), ((string)row["FinancialItemName"], (string)row["CalculationTypeName"], (decimal)row["CalculationValue"]));
+                // A stored type by its description; a number that no type has reads as itself.
+                Assert.Equal(("درصد", "0"), (((CalculationType)2).GetDescription(), ((CalculationType)0).GetDescription()));
 
                 db.Execute("INSERT INTO tbl_Item (DescItem, ItemFound) VALUES (N'متر', 1), (N'عدد', 1), (N'کیلو', 2)");
                 List<LookupItem> units = new ItemBLL().GetItems(1, db.ConnectionString);

@@ -8,9 +8,12 @@ namespace Peltavex.Utility.Extensions
     {
         public static string GetDescription(this Enum value)
         {
-            // Combined flag values or undefined numbers have no matching field, so field is null
-            // here and the next call throws.
+            // Combined flag values or undefined numbers have no matching field, and read as their
+            // ToString text.
             FieldInfo field = value.GetType().GetField(value.ToString());
+
+            if (field == null)
+                return value.ToString();
 
             DescriptionAttribute attribute =
                 field.GetCustomAttribute<DescriptionAttribute>();
