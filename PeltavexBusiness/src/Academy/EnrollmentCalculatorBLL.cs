@@ -1,4 +1,5 @@
 using Peltavex.ViewModels.Academy;
+using Peltavex.ViewModels.Common.Enums;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -32,13 +33,13 @@ namespace Peltavex.Business.Academy
                 // A CalculationType other than 1 or 2 gives an amount of 0.
                 switch (item.CalculationType)
                 {
-                    case 1: // مبلغ مستقیم
+                    case (byte)CalculationType.FixedAmount:
 
                         amount = item.CalculationValue;
 
                         break;
 
-                    case 2: // درصد
+                    case (byte)CalculationType.Percent:
 
                         amount = runningAmount *
                                  item.CalculationValue / 100;
@@ -52,7 +53,7 @@ namespace Peltavex.Business.Academy
                 // running total and both sums unchanged.
                 switch (item.EffectType)
                 {
-                    case 1: // افزایش
+                    case (byte)EffectType.Increase:
 
                         runningAmount += amount;
 
@@ -60,7 +61,7 @@ namespace Peltavex.Business.Academy
 
                         break;
 
-                    case 2: // کاهش
+                    case (byte)EffectType.Decrease:
                         runningAmount -= amount;
 
                         result.TotalDecrease += amount;

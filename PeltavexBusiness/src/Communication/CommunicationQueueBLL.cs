@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Peltavex.Communication;
 using Peltavex.DataLayer.Communication;
 using Peltavex.ViewModels.Communication;
 
@@ -37,8 +38,8 @@ namespace Peltavex.Business.Communication
         /// </summary>
         public List<CommunicationQueueInfo> GetPending(int count, string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte processingStatus = 3;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte processingStatus = (byte)CommunicationQueueStatus.Processing;
 
             return dal.GetPending(
                 count,
@@ -49,7 +50,7 @@ namespace Peltavex.Business.Communication
 
         public List<CommunicationQueueInfo> GetFailed(int count, string connectionString)
         {
-            const byte failedStatus = 2;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
             return dal.GetFailed(count, failedStatus, connectionString);
         }
 
@@ -59,8 +60,8 @@ namespace Peltavex.Business.Communication
         /// </summary>
         public int ReleaseStuckItems(int processingTimeoutMinutes, string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte processingStatus = 3;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte processingStatus = (byte)CommunicationQueueStatus.Processing;
 
             return dal.ReleaseStuckItems(
                 processingTimeoutMinutes,
@@ -71,7 +72,7 @@ namespace Peltavex.Business.Communication
 
         public void MarkSent(long idCommunicationQueue, string connectionString)
         {
-            const byte sentStatus = 1;
+            const byte sentStatus = (byte)CommunicationQueueStatus.Sent;
             dal.MarkSent(idCommunicationQueue, sentStatus, connectionString);
         }
 
@@ -80,7 +81,7 @@ namespace Peltavex.Business.Communication
             string errorMessage,
             string connectionString)
         {
-            const byte failedStatus = 2;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
 
             dal.MarkFailed(
                 idCommunicationQueue,
@@ -97,7 +98,7 @@ namespace Peltavex.Business.Communication
             DateTime? scheduledAt,
             string connectionString)
         {
-            const byte pendingStatus = 0;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
 
             dal.Requeue(
                 idCommunicationQueue,
@@ -122,8 +123,8 @@ namespace Peltavex.Business.Communication
         /// </summary>
         public int RequeueAllFailed(DateTime scheduledAt, string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte failedStatus = 2;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
             return dal.RequeueAllFailed(scheduledAt, pendingStatus, failedStatus, connectionString);
         }
 
@@ -133,15 +134,15 @@ namespace Peltavex.Business.Communication
         /// </summary>
         public bool Delete(long idCommunicationQueue, string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte failedStatus = 2;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
             return dal.Delete(idCommunicationQueue, pendingStatus, failedStatus, connectionString) > 0;
         }
 
         public int DeleteAllUnsent(string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte failedStatus = 2;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
             return dal.DeleteAllUnsent(pendingStatus, failedStatus, connectionString);
         }
 
@@ -151,9 +152,9 @@ namespace Peltavex.Business.Communication
         /// </summary>
         public CommunicationQueueSummaryInfo GetQueueSummary(string connectionString)
         {
-            const byte pendingStatus = 0;
-            const byte processingStatus = 3;
-            const byte failedStatus = 2;
+            const byte pendingStatus = (byte)CommunicationQueueStatus.Pending;
+            const byte processingStatus = (byte)CommunicationQueueStatus.Processing;
+            const byte failedStatus = (byte)CommunicationQueueStatus.Failed;
             return dal.GetQueueSummary(pendingStatus, processingStatus, failedStatus, connectionString);
         }
 

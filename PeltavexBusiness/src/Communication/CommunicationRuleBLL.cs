@@ -88,7 +88,6 @@ namespace Peltavex.Business.Communication
     bool isActive,
     string connectionString)
 		{
-			CommunicationRuleDAL dal = new CommunicationRuleDAL();
 			dal.SetRuleActiveByEventAndTemplateKey(
 				eventKey,
 				templateKey,

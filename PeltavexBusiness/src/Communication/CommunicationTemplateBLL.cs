@@ -71,7 +71,6 @@ namespace Peltavex.Business.Communication
     int idCommunicationTemplate,
     string connectionString)
 		{
-			CommunicationTemplateDAL dal = new CommunicationTemplateDAL();
 			dal.Delete(idCommunicationTemplate, connectionString);
 		}
 		public int GetTemplateIdByKey(

@@ -1,3 +1,4 @@
+using Peltavex.Communication;
 using Peltavex.Framework.Communication.Core.Contracts;
 using Peltavex.Framework.Communication.Core.Models;
 using Peltavex.ViewModels.Communication;
@@ -50,7 +51,7 @@ namespace Peltavex.Business.Communication
                 Subject = item.Subject,
                 Body = item.Body,
                 Priority = item.Priority,
-                Status = 0,
+                Status = (byte)CommunicationQueueStatus.Pending,
                 RetryCount = 0,
                 CreatedAt = DateTime.Now,
                 ScheduledAt = item.ScheduledAt,
