@@ -5,7 +5,7 @@ using System.IO;
 namespace Peltavex.Tests
 {
     /// <summary>
-    /// A fresh database file with the schema of 002_PeltavexDataLayer/Database/PeltavexDB.sql,
+    /// A fresh database file with the schema of PeltavexDataLayer/Database/PeltavexDB.sql,
     /// deleted again when the test ends.
     /// </summary>
     public sealed class TestDatabase : IDisposable

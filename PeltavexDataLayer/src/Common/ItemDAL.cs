@@ -15,7 +15,7 @@ namespace Peltavex.DataLayer.Common
         {
             List<LookupItem> list = new();
 
-            using SqlConnection? con = new(connectionString);
+            using SqlConnection con = new(connectionString);
 
             string query = @"SELECT
                     IdDesc,

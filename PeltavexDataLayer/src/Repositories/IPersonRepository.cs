@@ -13,6 +13,6 @@ namespace Peltavex.DataLayer.Repositories
         bool InsertPerson(tbl_Driver person);
         bool UpdatePerson(tbl_Driver person);
         bool DeletePerson(tbl_Driver person);
-        bool DeletePerson(int persinId);
+        bool DeletePerson(int personId);
     }
 }

@@ -145,7 +145,6 @@ namespace Peltavex.DataLayer.Person
 
                     info.DateEshterak = dr["DateEshterak"].ToString();
 
-                    string gender = dr["cmbGender"].ToString();
 
                     // Gender values other than "1", "2" and "3", including NULL, which ToString
                     // turns into an empty string, become GenderType.Unknown.
