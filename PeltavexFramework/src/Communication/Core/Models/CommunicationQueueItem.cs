@@ -6,7 +6,7 @@ namespace Peltavex.Framework.Communication.Core.Models
     {
         public CommunicationQueueItem()
         {
-            Priority = 40;
+            Priority = CommunicationPriorities.Informational;
         }
         public long IdCommunicationQueue { get; set; }
 

@@ -33,7 +33,7 @@ namespace Peltavex.Framework.Communication.Core.Models
         {
             PlanId = Guid.NewGuid();
             ScheduledAt = DateTime.Now;
-            Priority = 100;
+            Priority = CommunicationPriorities.Critical;
             Recipient = new CommunicationRecipient();
         }
     }
