@@ -48,10 +48,10 @@ namespace Peltavex.Utility
             // The stream and the decoded image are disposed at once, so the data is first copied
             // into a Bitmap that does not depend on them.
             using (var ms = new MemoryStream(bytes))
-            using (var temp = Image.FromStream(ms))
+            using (var decoded = Image.FromStream(ms))
             {
                 _image?.Dispose();
-                _image = new Bitmap(temp);
+                _image = new Bitmap(decoded);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Peltavex.Utility
                 return null;
 
             using (MemoryStream ms = new MemoryStream())
-            using (Image resized = ResizeImage(_image, 800))
+            using (Image resized = ResizeImage(_image, ImageSettings.MaxImageSize))
             {
                 resized.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                 return ms.ToArray();
