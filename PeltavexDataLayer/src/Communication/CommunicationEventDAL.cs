@@ -169,7 +169,7 @@ namespace Peltavex.DataLayer.Communication
                         if (!dr.Read())
                             return null;
 
-                        CommunicationEventInfo model =
+                        return
                             new CommunicationEventInfo()
                             {
                                 IdCommunicationEvent =
@@ -199,8 +199,6 @@ namespace Peltavex.DataLayer.Communication
                                 EditUser =
                                     SqlDataReaderHelper.GetString(dr, "EditUser")
                             };
-
-                        return model;
                     }
                 }
             }
@@ -248,7 +246,7 @@ namespace Peltavex.DataLayer.Communication
                         if (!dr.Read())
                             return null;
 
-                        CommunicationEventInfo model =
+                        return
                             new CommunicationEventInfo()
                             {
                                 IdCommunicationEvent =
@@ -278,8 +276,6 @@ namespace Peltavex.DataLayer.Communication
                                 EditUser =
                                     SqlDataReaderHelper.GetString(dr, "EditUser")
                             };
-
-                        return model;
                     }
                 }
             }

@@ -54,7 +54,7 @@ namespace Peltavex.DataLayer.Person
 
                         PhoneType =
                             (ViewModels.Common.Enums.PhoneType)(dr["PhoneType"] == DBNull.Value ?
-                            1
+                            (int)ViewModels.Common.Enums.PhoneType.Mobile
                             :
                             Convert.ToInt32(dr["PhoneType"])),
 
